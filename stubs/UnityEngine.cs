@@ -18,7 +18,7 @@ namespace UnityEngine {
 
 		public static void Say(string s) { Console.WriteLine(s); }
 		internal static MethodInfo Method(object o, string name) { return o.GetType().GetMethod(name, all); }
-		static void Call(MonoBehaviour b, string name) { if (b.gameObject) Method(b, name)?.Invoke(b, null); }
+		static void Call(MonoBehaviour b, string name) { Method(b, name)?.Invoke(b, null); }
 		static List<MonoBehaviour> Live() {
 			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.comps.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 		}
@@ -44,9 +44,8 @@ namespace UnityEngine {
 		}
 
 		internal static void Kill(Object o) {
-			o.destroyed = true;
-			if (o is Component c) { c.gameObject.comps.Remove(c); return; }
 			var g = (GameObject)o;
+			g.destroyed = true;
 			objects.Remove(g);
 			g.transform.parent = null;
 			foreach (var k in g.transform.kids.ToArray()) Kill(k.gameObject);

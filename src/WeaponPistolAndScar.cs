@@ -309,6 +309,7 @@ public class WeaponPistolAndScar : MonoBehaviour
 				weaponAnim.GetComponent<Animation>().CrossFade("idle");
 				// Refill the magazine
                 bulletsLeft = bulletsPerMag;
+				magazines--;
 				textBullet.text = ""+bulletsLeft;
 				// We can fire again
 			}

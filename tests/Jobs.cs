@@ -152,6 +152,7 @@ public class Jobs {
 		Program.Play("touch 100 100");
 		Program.Play("wait 3.1");
 		Assert.Equal(1, Count("sound reload"));
+		Assert.Equal(4, Weapon().magazines);
 	}
 
 	[Fact]

@@ -26,9 +26,9 @@ public class MenuScript : MonoBehaviour
 			using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 				activityContext = cls_UnityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
 			}
-			using (AndroidJavaClass helloworld = new AndroidJavaClass("com.plugins.lanronix.ToastExample")) {
-				if(helloworld!=null){
-					toastExample = helloworld.CallStatic<AndroidJavaObject> ("instance");
+			using (AndroidJavaClass cls_ToastExample = new AndroidJavaClass("com.plugins.lanronix.ToastExample")) {
+				if(cls_ToastExample!=null){
+					toastExample = cls_ToastExample.CallStatic<AndroidJavaObject> ("instance");
 					toastExample.Call("setContext",activityContext);
 				}
 			}

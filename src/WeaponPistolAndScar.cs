@@ -217,13 +217,13 @@ public class WeaponPistolAndScar : MonoBehaviour
 			// If hit
 			if (Physics.Raycast (scarGunPos, direction, out hit, range, layerMask.value)) {
 				Vector3 contact = hit.point;
-				Quaternion rotation2 = Quaternion.FromToRotation(Vector3.up, hit.normal);
+				Quaternion rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				// Apply a force to the rigidbody we hit
 				if (hit.rigidbody) 
 					hit.rigidbody.AddForceAtPosition(force * direction, hit.point);
 				if (hit.transform.tag == "Terrain") {
 				// Hit the other gameobject
-					GameObject bulletHoleInstance = (GameObject)Instantiate (untagged, contact, rotation2);
+					GameObject bulletHoleInstance = (GameObject)Instantiate (untagged, contact, rotation);
 					hit.collider.SendMessageUpwards ("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 					bulletHoleInstance.transform.parent = hit.transform;
 				}
@@ -234,7 +234,7 @@ public class WeaponPistolAndScar : MonoBehaviour
 					// Blood spawns after a short delay; the second raycast pushes the body again
 					// after damage is applied.
 					yield return new WaitForSeconds(0.01f);
-					GameObject bloodHole = (GameObject)Instantiate(Blood, contact, rotation2);
+					GameObject bloodHole = (GameObject)Instantiate(Blood, contact, rotation);
 		            if (Physics.Raycast (scarGunPos, direction, out hit, range, layerMask.value))
 						if(hit.rigidbody)
 					hit.rigidbody.AddForceAtPosition(force * direction, hit.point);
@@ -321,9 +321,9 @@ public class WeaponPistolAndScar : MonoBehaviour
 	
 	//Draw weapon
 	void DrawWeapon() {
-		StartCoroutine (DrawWeapon1 ());
+		StartCoroutine (DrawWeaponRoutine ());
 	}
-	IEnumerator DrawWeapon1(){
+	IEnumerator DrawWeaponRoutine(){
 		draw = true;
 		PlayAudioClip (soundDraw, transform.position, 1.0f);
 		weaponAnim.GetComponent<Animation> ().Play ("mdraw");
